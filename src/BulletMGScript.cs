@@ -1,0 +1,85 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Shot that moves itself forward and raycasts 1.5 units ahead. It removes itself on floor, enemy
+/// or boss hits, or after five seconds.
+/// </summary>
+public class BulletMGScript : MonoBehaviour {
+	
+	public GameObject explosion;
+	private Transform myTransform;
+	private int ownerId;
+		
+	//Hit information for raycasting later
+	private RaycastHit hit;
+	public int damage = 2;
+		
+	//Defaults of the projectile itself
+	private float projectileSpeed = 20.0f;
+	private float range = 1.5f;
+	private float lifeTime = 5.0f;
+		
+	void Start() {
+       
+		//Set up reference to own transform		
+		myTransform = transform;
+		
+		//Start lifetime countdown
+		StartCoroutine(DestroyMeAfterLifeTime());
+	}
+	
+	/// <summary>
+	/// The impulse is scaled by frame time, about 20 * 25 = 500 per second at any frame rate (about
+	/// 8.3 per frame at 60 fps), so the shot keeps accelerating.
+	/// </summary>
+	void Update () {
+	
+		//Move the projectile forward every update
+	    rigidbody.AddForce(myTransform.up * projectileSpeed 
+			* Time.deltaTime * 25.0f , ForceMode.Impulse);
+		
+		//Raycast from this shot along the upwards axis
+		if (Physics.Raycast(myTransform.position, myTransform.up, out hit, range))
+		{
+			//Check what's been hit, hurting it and destroying self
+            if (hit.transform.tag == "Floor")
+            {
+                KillMe();
+            }
+            else if (hit.collider.tag == "Ennemy")
+            {
+                // Targets tagged Ennemy, Boss or Player must have the matching script, or
+                // GetComponent yields null.
+                hit.collider.GetComponent<EnnemyBehaviour>().GetHurt(damage);
+                KillMe();
+            }
+            else if (hit.collider.tag == "Boss")
+            {
+                hit.collider.GetComponent<BossBehaviour>().GetHurt(damage);
+                KillMe();
+            }
+            else if (hit.collider.tag == "Player")
+            {
+				hit.collider.GetComponent<PlayerStat>().GetHurt(damage);
+            }
+		}
+		
+	}
+	
+    void KillMe()
+    {
+        Instantiate(explosion, transform.position, Quaternion.identity);
+        Destroy(transform.gameObject);
+    }
+	
+	/// <summary>
+	/// Timing out removes the shot without an explosion.
+	/// </summary>
+	IEnumerator DestroyMeAfterLifeTime() {
+		yield return new WaitForSeconds(lifeTime);		
+		Destroy(transform.gameObject);
+	}
+	
+	
+}
