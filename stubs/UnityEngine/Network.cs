@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum RPCMode { Others, OthersBuffered, All, AllBuffered }
+	public enum RPCMode { Others, OthersBuffered, AllBuffered }
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public class RPC : Attribute { }
@@ -24,7 +24,7 @@ namespace UnityEngine
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
 			foreach (NetworkView copy in Network.Copies(this))
-				if (mode == RPCMode.All || mode == RPCMode.AllBuffered || copy != this)
+				if (mode == RPCMode.AllBuffered || copy != this)
 					foreach (MonoBehaviour script in copy.gameObject.components.OfType<MonoBehaviour>().ToList())
 					{
 						MethodInfo method = World.Method(script.GetType(), name);
