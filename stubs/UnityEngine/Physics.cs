@@ -105,6 +105,7 @@ namespace UnityEngine
 		internal static void Step(World world)
 		{
 			List<Collider> boxes = world.Components<Collider>().ToList();
+			List<Collider> walls = boxes.Where(b => b.rigidbody == null).ToList();
 			foreach (Rigidbody body in world.Components<Rigidbody>().ToList())
 			{
 				if (body.useGravity)
@@ -112,7 +113,7 @@ namespace UnityEngine
 				body.transform.position = body.transform.position + body.velocity * Time.deltaTime;
 				Collider box = body.GetComponent<Collider>();
 				if (box != null)
-					foreach (Collider wall in boxes.Where(b => b.rigidbody == null))
+					foreach (Collider wall in walls)
 						PushOut(body, box, wall);
 			}
 			var touching = new HashSet<(Collider, Collider)>();

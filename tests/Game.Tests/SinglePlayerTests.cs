@@ -20,6 +20,13 @@ public class SinglePlayerTests
 		return projectiles[weapon];
 	}
 
+	// Over the terrainBounds, whose y range is the world's z.
+	static bool InBounds(GameObject made)
+	{
+		Vector3 at = made.transform.position;
+		return Level.terrainBounds.xMin <= at.x && at.x <= Level.terrainBounds.xMax && Level.terrainBounds.yMin <= at.z && at.z <= Level.terrainBounds.yMax;
+	}
+
 	// An ennemy or a boss made by the manager, started, with no other coming.
 	GameObject Made(string tag)
 	{
@@ -75,7 +82,7 @@ public class SinglePlayerTests
 		Assert.Equal(3, crates.Count);
 		Assert.Equal(0.04f, crates[0].time, 3);
 		Assert.InRange(crates[2].time - crates[1].time, 5, 5.05f);
-		Assert.All(crates, c => Assert.True(Level.terrainBounds.xMin <= c.made.transform.position.x && c.made.transform.position.x <= Level.terrainBounds.xMax && Level.terrainBounds.yMin <= c.made.transform.position.z && c.made.transform.position.z <= Level.terrainBounds.yMax));
+		Assert.All(crates, c => Assert.True(InBounds(c.made)));
 	}
 
 	[Fact]
@@ -137,7 +144,7 @@ public class SinglePlayerTests
 		Assert.Equal(40, made.Count);
 		Assert.InRange(made[1].time - made[0].time, 1, 1.05f);
 		Assert.InRange(made.Count(m => m.made.tag == "Boss"), 4, 18);
-		Assert.All(made, m => Assert.True(Level.terrainBounds.xMin <= m.made.transform.position.x && m.made.transform.position.x <= Level.terrainBounds.xMax && Level.terrainBounds.yMin <= m.made.transform.position.z && m.made.transform.position.z <= Level.terrainBounds.yMax));
+		Assert.All(made, m => Assert.True(InBounds(m.made)));
 	}
 
 	[Fact]
