@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Shot that pushes itself forward each frame and probes 1.5 units ahead by raycast. It removes
-/// itself on hitting floor, enemy or boss, or after five seconds.
+/// itself on hitting floor, enemy, boss or player, or after five seconds.
 /// </summary>
 public class BlasterScript : MonoBehaviour {
 	
@@ -60,6 +60,7 @@ public class BlasterScript : MonoBehaviour {
             else if (hit.collider.tag == "Player")
             {
                 hit.collider.GetComponent<PlayerStat>().GetHurt(damage);
+                KillMe();
             }
 		}
 		

@@ -94,6 +94,9 @@ public class BossBehaviour : MonoBehaviour
     
     public void GetHurt(int damage)
     {
+        // Already killed this frame: its Destroy has not run yet.
+        if (health <= 0)
+            return;
         health -= damage;
         if (health <= 0)
         {

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Shot that moves itself forward and raycasts 1.5 units ahead. It removes itself on floor, enemy
-/// or boss hits, or after five seconds.
+/// Shot that moves itself forward and raycasts 1.5 units ahead. It removes itself on floor, enemy,
+/// boss or player hits, or after five seconds.
 /// </summary>
 public class BulletMGScript : MonoBehaviour {
 	
@@ -62,6 +62,7 @@ public class BulletMGScript : MonoBehaviour {
             else if (hit.collider.tag == "Player")
             {
 				hit.collider.GetComponent<PlayerStat>().GetHurt(damage);
+				KillMe();
             }
 		}
 		

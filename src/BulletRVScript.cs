@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Shot that advances itself and raycasts 1.5 units ahead. It removes itself on floor, enemy or
-/// boss hits, or after five seconds.
+/// Shot that advances itself and raycasts 1.5 units ahead. It removes itself on floor, enemy,
+/// boss or player hits, or after five seconds.
 /// </summary>
 public class BulletRVScript : MonoBehaviour {
 	
@@ -60,6 +60,7 @@ public class BulletRVScript : MonoBehaviour {
             else if (hit.collider.tag == "Player")
             {
                 hit.collider.GetComponent<PlayerStat>().GetHurt(damage);
+                KillMe();
             }
 		}
 		

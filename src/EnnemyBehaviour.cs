@@ -96,6 +96,9 @@ public class EnnemyBehaviour : MonoBehaviour
     
     public void GetHurt(int damage)
     {
+        // Already killed this frame: its Destroy has not run yet.
+        if (health <= 0)
+            return;
         health -= damage;
         if (health <= 0)
         {

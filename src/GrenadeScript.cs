@@ -17,9 +17,8 @@ public class GrenadeScript : MonoBehaviour {
 	void Start() {
 		//Set up reference to own transform		
 		myTransform = transform;
-		// Applied once, and scaled by the first frame's time: at 0.02 s the force is 1000 * 0.02 *
-		// 500 = 10000.
-		rigidbody.AddForce(myTransform.up * projectileImpulse * Time.deltaTime * 500 );
+		// Applied once, whatever the frame time: the force is 1000 * 10 = 10000.
+		rigidbody.AddForce(myTransform.up * projectileImpulse * 10 );
 	}
 	
 	void Update () {
@@ -34,6 +33,9 @@ public class GrenadeScript : MonoBehaviour {
 	}
 	
 	void OnCollisionEnter (Collision other) {
+		// The hidden projectile keeps its collider: it blows up only once.
+		if (hasExplode)
+			return;
 		Destroy(rigidbody);
 		explosion = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
 		hasExplode = true;
@@ -48,9 +50,9 @@ public class GrenadeScript : MonoBehaviour {
 			{
 				if (enemy.gameObject.tag == "Player")
 				{
-					// The cast truncates before doubling: radius 5 at distance 2 gives 15 - 3*2 =
-					// 9.
-					int damageP = damage - (int)(radius - Vector3.Distance(enemy.gameObject.transform.position, transform.position))*2;
+					// Less damage the farther off; the cast truncates before doubling: distance 2.5
+					// gives 15 - 2*2 = 11.
+					int damageP = damage - (int)(Vector3.Distance(enemy.gameObject.transform.position, transform.position))*2;
 					enemy.gameObject.GetComponent<PlayerStat>().GetHurt(damageP);
 				}
             	else if (enemy.gameObject.tag == "Ennemy")

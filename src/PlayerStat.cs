@@ -67,9 +67,9 @@ public class PlayerStat : MonoBehaviour {
 		{
 		if (isSinglePlayer == false)
 		{	
-			// The countdown runs inside OnGUI, which can fire several times per frame, so respawn
-			// may come sooner than timeToRespawn seconds.
-			_timeToRespawn -= Time.deltaTime;
+			// OnGUI can fire several times per frame, so the countdown runs on the repaint alone.
+			if (Event.current.type == EventType.Repaint)
+				_timeToRespawn -= Time.deltaTime;
 			size = style.CalcSize(new GUIContent("Respawn Time : " + ((int)_timeToRespawn)));
 			GUI.Label(new Rect(Screen.width / 2 - size.x / 2, 
 				               Screen.height / 2,
@@ -189,16 +189,17 @@ public class PlayerStat : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Health is sent every frame and buffered, so late joiners get a recent value.
+		// Health is sent every frame, unbuffered, so late joiners get it on the next one.
 		if (networkView.isMine && isSinglePlayer == false)
-			networkView.RPC("TellEveryOneMyHealth", RPCMode.OthersBuffered, health);
+			networkView.RPC("TellEveryOneMyHealth", RPCMode.Others, health);
 		else 
 		{
 			// SinglePlayer and other logic
 			crateNeeded = GameObject.Find("GameManager").GetComponent<GameManager>().GetCrateNeeded(level);
-			// Level-up check runs in single player; with crateNumber never reset here, it can also
-			// fire on consecutive frames until crateNeeded grows past it.
-			if (crateNumber >= crateNeeded)
+			// Level-up check runs in single player, up to the last level of crateNeededPerLevel; with
+			// crateNumber never reset here, it can also fire on consecutive frames until crateNeeded
+			// grows past it.
+			if (crateNumber >= crateNeeded && level < GameObject.Find("GameManager").GetComponent<GameManager>().crateNeededPerLevel.Length - 1)
 			{
 				level++;
 				// Level-up heals 50, capped at 100.

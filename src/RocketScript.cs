@@ -17,9 +17,8 @@ public class RocketScript : MonoBehaviour {
 	void Start() {
 		//Set up reference to own transform		
 		myTransform = transform;
-		// This is a single impulse scaled by the first frame's time: at 0.02 s it is 10 * 0.02 *
-		// 500 = 100.
-		rigidbody.AddForce(myTransform.up * projectileImpulse * Time.deltaTime * 500 , ForceMode.Impulse);
+		// This is a single impulse, whatever the frame time: 10 * 10 = 100.
+		rigidbody.AddForce(myTransform.up * projectileImpulse * 10 , ForceMode.Impulse);
 	}
 	
 	void Update () {
@@ -34,6 +33,9 @@ public class RocketScript : MonoBehaviour {
 	}
 	
 	void OnCollisionEnter (Collision other) {
+		// The hidden projectile keeps its collider: it blows up only once.
+		if (hasExplode)
+			return;
 		Destroy(rigidbody);
 		explosion = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
 		hasExplode = true;
@@ -48,9 +50,9 @@ public class RocketScript : MonoBehaviour {
 			{
 				if (enemy.gameObject.tag == "Player")
 				{
-					// The cast truncates before doubling: radius 5 at distance 2 gives 40 - 3*2 =
-					// 34.
-					int damageP = damage - (int)(radius - Vector3.Distance(enemy.gameObject.transform.position, transform.position))*2;
+					// Less damage the farther off; the cast truncates before doubling: distance 2.5
+					// gives 40 - 2*2 = 36.
+					int damageP = damage - (int)(Vector3.Distance(enemy.gameObject.transform.position, transform.position))*2;
 					enemy.gameObject.GetComponent<PlayerStat>().GetHurt(damageP);
 				}
             	else if (enemy.gameObject.tag == "Ennemy")

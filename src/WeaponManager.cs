@@ -34,13 +34,14 @@ public class WeaponManager : MonoBehaviour {
 					weaponRange = weapons.Length;
 				   
 				randomWeapon = Random.Range(0,weaponRange);
-                ChangeWeapon(randomWeapon);
+                ChangeWeapon(randomWeapon, NetworkViewID.unassigned);
                 }
                 else
                 {
                 randomWeapon = Random.Range(0,weapons.Length);
-                // AllBuffered so every client, including late joiners, equips the same weapon.
-                networkView.RPC("ChangeWeapon", RPCMode.AllBuffered, randomWeapon);
+                // AllBuffered so every client, including late joiners, equips the same weapon, whose
+                // NetworkView takes one view ID on every copy so that its shots reach them all.
+                networkView.RPC("ChangeWeapon", RPCMode.AllBuffered, randomWeapon, Network.AllocateViewID());
                 }
             }            
         }
@@ -59,7 +60,7 @@ public class WeaponManager : MonoBehaviour {
 	#endregion
 	
     [RPC]
-    void ChangeWeapon(int weaponIndex)
+    void ChangeWeapon(int weaponIndex, NetworkViewID viewID)
     {
         // Ignores indices out of range, since they may arrive over the network.
         if (weapons == null || weaponIndex < 0 || weaponIndex >= weapons.Length)
@@ -71,6 +72,7 @@ public class WeaponManager : MonoBehaviour {
             Destroy(_myWeapon);
         }
         _myWeapon = Instantiate(newWeapon) as GameObject;
+        _myWeapon.GetComponent<NetworkView>().viewID = viewID;
 
         
         Transform cameraHead = transform.FindChild("CameraHead").transform;

@@ -55,8 +55,8 @@ public class Weapons : MonoBehaviour {
             }
             else
             {
-                // Buffered, so late joiners instantiate every past projectile as well.
-                networkView.RPC("SpawnProjectile", RPCMode.AllBuffered, launchPosition, Quaternion.Euler(shootingPointTransform.eulerAngles.x, shootingPointTransform.eulerAngles.y, shootingPointTransform.eulerAngles.z - 90));           
+                // Not buffered: a game that joins later does not replay past projectiles.
+                networkView.RPC("SpawnProjectile", RPCMode.All, launchPosition, Quaternion.Euler(shootingPointTransform.eulerAngles.x, shootingPointTransform.eulerAngles.y, shootingPointTransform.eulerAngles.z - 90));           
             }
         }
 	}

@@ -108,6 +108,16 @@ namespace UnityEngine
 		}
 	}
 
+	public enum EventType { Repaint }
+
+	// The GUI event that OnGUI handles: the frame sends OnGUI once, to repaint.
+	public class Event
+	{
+		public EventType type = EventType.Repaint;
+
+		public static Event current { get { return new Event(); } }
+	}
+
 	public static class Input
 	{
 		public static bool GetButton(string buttonName)

@@ -6,12 +6,21 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum RPCMode { Others, OthersBuffered, AllBuffered }
+	public enum RPCMode { Others, OthersBuffered, All, AllBuffered }
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public class RPC : Attribute { }
 
 	public struct NetworkPlayer { }
+
+	// A view id, owned by the world that allocated it.
+	public struct NetworkViewID
+	{
+		internal int id;
+		internal World owner;
+
+		public static NetworkViewID unassigned { get { return new NetworkViewID(); } }
+	}
 
 	public class NetworkView : Behaviour
 	{
@@ -20,11 +29,13 @@ namespace UnityEngine
 
 		public bool isMine { get { return owned; } }
 
+		public NetworkViewID viewID { set { id = value.id; owned = value.owner == gameObject.world; } }
+
 		// Calls the [RPC] method on each copy, with that copy's world current; Others modes skip the sender.
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
 			foreach (NetworkView copy in Network.Copies(this))
-				if (mode == RPCMode.AllBuffered || copy != this)
+				if (mode == RPCMode.All || mode == RPCMode.AllBuffered || copy != this)
 					foreach (MonoBehaviour script in copy.gameObject.components.OfType<MonoBehaviour>().ToList())
 					{
 						MethodInfo method = World.Method(script.GetType(), name);
@@ -80,6 +91,11 @@ namespace UnityEngine
 						mine = copy;
 				});
 			return mine;
+		}
+
+		public static NetworkViewID AllocateViewID()
+		{
+			return new NetworkViewID { id = ++lastViewId, owner = World.current };
 		}
 
 		public static void Destroy(GameObject gameObject)

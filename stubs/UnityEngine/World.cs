@@ -59,21 +59,17 @@ namespace UnityEngine
 			current = this;
 		}
 
-		// One frame: Start, FixedUpdate, physics, Update, coroutines, OnGUI, then the destroys.
+		// One frame: Start, FixedUpdate, physics, Start of what physics made, Update, coroutines, OnGUI, then the destroys.
 		public void Frame()
 		{
 			Run(() =>
 			{
 				time += step;
 				Network.Sync(this);
-				foreach (MonoBehaviour b in Components<MonoBehaviour>().ToList())
-					if (!b.started && b.enabled)
-					{
-						b.started = true;
-						Send(b, "Start");
-					}
+				StartNew();
 				Each("FixedUpdate");
 				Physics.Step(this);
+				StartNew();
 				Each("Update");
 				foreach (var routine in routines.ToList())
 					if (routine.wake <= time + step / 2)
@@ -105,6 +101,16 @@ namespace UnityEngine
 		internal IEnumerable<T> Components<T>()
 		{
 			return objects.SelectMany(o => o.components).OfType<T>();
+		}
+
+		void StartNew()
+		{
+			foreach (MonoBehaviour b in Components<MonoBehaviour>().ToList())
+				if (!b.started && b.enabled)
+				{
+					b.started = true;
+					Send(b, "Start");
+				}
 		}
 
 		void Each(string message)

@@ -94,17 +94,18 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void FiringGoesThroughTheSpawnProjectileRpcOnTheOwnersWeaponAlone()
+	public void FiringGoesThroughTheSpawnProjectileRpcOnTheOwnersWeaponToEveryGame()
 	{
 		World.current = host;
-		NetworkView copy = Play.Player(host).GetComponent<NetworkView>();
-		copy.RPC("ChangeWeapon", RPCMode.AllBuffered, 99);
+		Play.Player(host).GetComponent<NetworkView>().RPC("ChangeWeapon", RPCMode.AllBuffered, 99, Network.AllocateViewID());
 		Assert.Null(Play.Held(joiner));
-		copy.RPC("ChangeWeapon", RPCMode.AllBuffered, 0);
+		Play.Run(2, host, joiner);
+		Play.Player(joiner).transform.position = Play.Tagged(joiner, "Crate")[0].transform.position;
 		joiner.input["Fire1"] = 1;
 		Play.Run(0.5f, joiner, host);
-		Assert.NotEmpty(joiner.objects.Where(o => o.name == "Blaster Shot"));
-		Assert.Empty(host.objects.Where(o => o.name == "Blaster Shot"));
+		Assert.Equal("Grenade Launcher", Play.Held(joiner).name);
+		Assert.Single(joiner.objects, o => o.name == "Grenade");
+		Assert.Single(host.objects, o => o.name == "Grenade");
 		Assert.False(Play.Held(host).GetComponent<Weapons>().enabled);
 	}
 }

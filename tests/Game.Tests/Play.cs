@@ -86,10 +86,10 @@ static class Play
 		return Tagged(game, "Spawn").Any(s => Vector3.Distance(s.transform.position, player.transform.position) < 0.1f);
 	}
 
-	// A crate dropped on the player, picked up on the next frame; the weapon starts on the one after.
+	// A crate dropped on the player, picked up on the next frame, which starts the weapon too.
 	public static void PickUp(World game)
 	{
 		UnityEngine.Object.Instantiate(GameObject.Find("GameManager").GetComponent<CrateManager>().crate, Player(game).transform.position, Quaternion.identity);
-		Run(0.04f, game);
+		Run(0.02f, game);
 	}
 }

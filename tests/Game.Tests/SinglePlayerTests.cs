@@ -118,6 +118,7 @@ public class SinglePlayerTests
 	public void ReachingTheCratesNeededRaisesTheLevelHealsFiftyUpToAHundredAndAnnouncesTheWeapon()
 	{
 		Play.Quiet(game);
+		GameObject.Find("GameManager").GetComponent<GameManager>().crateNeededPerLevel = new[] { 2, 6, 12 };
 		game.Frame();
 		Stat.GetHurt(70);
 		Stat.AddCrate();
@@ -133,6 +134,11 @@ public class SinglePlayerTests
 		Assert.Equal(2, Stat.GetLevel());
 		Assert.Equal(100, Stat.health);
 		Assert.Equal("Rocket Launcher", Play.Player(game).GetComponent<WeaponManager>().GetWeaponsName(9));
+		// The last level of crateNeededPerLevel is the highest.
+		for (int i = 0; i < 6; i++)
+			Stat.AddCrate();
+		game.Frame();
+		Assert.Equal(2, Stat.GetLevel());
 	}
 
 	[Fact]
@@ -233,39 +239,46 @@ public class SinglePlayerTests
 	}
 
 	[Theory]
-	[InlineData(0)]
-	[InlineData(1)]
-	[InlineData(2)]
-	public void ShotsBlowUpOnTheFloorHurtThePlayerWithoutStoppingAndExpireAfterFiveSeconds(int weapon)
+	[InlineData(0, 5)]
+	[InlineData(1, 2)]
+	[InlineData(2, 5)]
+	public void ShotsBlowUpOnTheFloorAndOnThePlayerThatTheyHurtOnceAndExpireAfterFiveSeconds(int weapon, int damage)
 	{
 		Play.Quiet(game);
 		Vector3 player = Play.Player(game).transform.position;
 		GameObject down = (GameObject)UnityEngine.Object.Instantiate(Projectile(weapon), new Vector3(0, 1, 0), Quaternion.Euler(0, 0, 180));
-		GameObject through = (GameObject)UnityEngine.Object.Instantiate(Projectile(weapon), player - new Vector3(3, 0, 0), Quaternion.Euler(0, 0, -90));
+		GameObject hit = (GameObject)UnityEngine.Object.Instantiate(Projectile(weapon), player - new Vector3(3, 0, 0), Quaternion.Euler(0, 0, -90));
+		GameObject up = (GameObject)UnityEngine.Object.Instantiate(Projectile(weapon), new Vector3(0, 1, 0), Quaternion.identity);
 		Play.Run(0.5f, game);
 		Assert.False(down);
+		Assert.False(hit);
 		Assert.NotNull(GameObject.Find("Explosion"));
-		Assert.True(Stat.health < 100);
-		Assert.True(through.transform.position.x > player.x);
-		Play.Run(4.6f, game);
-		Assert.False(through);
+		Assert.Equal(100 - damage, Stat.health);
+		Play.Run(4.4f, game);
+		Assert.True(up);
+		Play.Run(0.2f, game);
+		Assert.False(up);
 		Assert.Null(GameObject.Find("Explosion"));
 	}
 
+	// The player 1.3 away loses damage - 1*2; a second touch of the spent blast does nothing.
 	[Theory]
-	[InlineData(3, 15, 89)]
-	[InlineData(4, 40, 64)]
+	[InlineData(3, 15, 87)]
+	[InlineData(4, 40, 62)]
 	public void GrenadesAndRocketsBlowUpOnContactAndHurtAndPushWhatLiesWithinTheirRadius(int weapon, int damage, int health)
 	{
 		BossBehaviour boss = Made("Boss").GetComponent<BossBehaviour>();
 		Vector3 player = Play.Player(game).transform.position;
 		boss.transform.position = player + new Vector3(0, 0.5f, 5);
-		GameObject blast = (GameObject)UnityEngine.Object.Instantiate(Projectile(weapon), player + new Vector3(0, -0.9f, 2), Quaternion.Euler(0, 0, 180));
+		GameObject blast = (GameObject)UnityEngine.Object.Instantiate(Projectile(weapon), player + new Vector3(0, -0.9f, 1), Quaternion.Euler(0, 0, 180));
 		game.Frame();
 		Assert.Equal(health, Stat.health);
 		Assert.Equal(30 - damage, boss.health);
 		Assert.True(Play.Player(game).GetComponent<Rigidbody>().velocity.z < 0);
 		Assert.False(blast.renderer.enabled);
+		Play.Player(game).transform.position = blast.transform.position;
+		game.Frame();
+		Assert.Equal(health, Stat.health);
 		Play.Run(1.1f, game);
 		Assert.False(blast);
 	}
