@@ -75,7 +75,7 @@ public class WeaponManager : MonoBehaviour {
         _myWeapon.GetComponent<NetworkView>().viewID = viewID;
 
         
-        Transform cameraHead = transform.FindChild("CameraHead").transform;
+        Transform cameraHead = transform.FindChild("CameraHead");
 
         _myWeapon.transform.parent = cameraHead;
         // Placed 0.2 units below the camera head in world space.
