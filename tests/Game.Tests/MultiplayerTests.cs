@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The multiplayer jobs: one game hosts through the menu, another joins it as Alice.
+/// Multiplayer play: one game hosts through the menu, another joins it as Alice.
 /// </summary>
 public class MultiplayerTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The single-player jobs, through the menu's single-player button on the example's level.
+/// Single-player play, through the menu's single-player button on the example's level.
 /// </summary>
 public class SinglePlayerTests
 {
@@ -154,7 +154,7 @@ public class SinglePlayerTests
 	}
 
 	[Fact]
-	public void SpawnDelaysShortenWithTheLevelCratesByWholeQuartersEnnemiesByFourAndAHalfths()
+	public void SpawnDelaysShortenByTheLevelOverFourForCratesInWholeSecondsAndOverFourAndAHalfForEnnemies()
 	{
 		Play.Player(game).transform.position = new Vector3(100, 1, 100);
 		for (int i = 0; i < 20; i++)
